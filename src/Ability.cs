@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public abstract class Ability : MonoBehaviour
+{
+    public abstract void HandleAbility();
+}
