@@ -144,7 +144,7 @@ public class BossAINetBehavior : BasicBehavior, IEnemy
     
     private void StartStandardAttack()
     {
-        attackSpawner.StartStandardAttack();
+        attackSpawner.StartStandardAttack(null);
         _isAttacking = true;
     }
     

@@ -251,7 +251,7 @@ public class BossAdaptationBehavior : BasicBehavior, IEnemy
 
     private void StartStandardAttack()
     {
-        attackSpawner.StartStandardAttack();
+        attackSpawner.StartStandardAttack(null);
     }
 
     private void StopStandardAttack()

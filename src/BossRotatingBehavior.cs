@@ -172,7 +172,7 @@ public class BossRotatingBehavior : BasicBehavior, IEnemy
 
     private void StartStandardAttack()
     {
-        attackSpawner.StartStandardAttack();
+        attackSpawner.StartStandardAttack(null);
     }
     
     private void StopStandardAttack()

@@ -125,7 +125,7 @@ namespace UnityEngine
             for (var current = type; current != null && current != typeof(Object); current = current.BaseType)
             {
                 fields.AddRange(current.GetFields(InstanceFields).Where(field =>
-                    !field.IsInitOnly && !field.IsNotSerialized &&
+                    !field.IsInitOnly && !field.IsDefined(typeof(NonSerializedAttribute)) &&
                     (field.IsPublic || field.IsDefined(typeof(SerializeField))) &&
                     IsSerializableType(field.FieldType)));
             }

@@ -1,0 +1,10 @@
+using System;
+
+/// <summary>
+/// Empty serializable marker stat type, identified only by its type.
+/// </summary>
+[Serializable]
+public class AbilityDamage : IStatType
+{
+    
+}
