@@ -61,10 +61,11 @@ public class Prefabs
     {
         basicAttack = MakeAttack<BasicAttack>("BasicAttack", PlayerAttackLayer, (new ProjectileVelocity(), 10), (new AttackDamage(), 10));
         laserAttack = MakeAttack<LaserAttack>("LaserAttack", PlayerAttackLayer, (new ProjectileVelocity(), 0), (new AttackDamage(), 8));
-        // The beam reaches 4 units along its own right axis from the player.
+        // The beam reaches 4 units along its own right axis from the player, and walls do not turn it back.
         var beam = laserAttack.GetComponent<BoxCollider2D>();
         beam.size = new Vector2(4f, 0.15f);
         beam.offset = new Vector2(2f, 0f);
+        laserAttack.GetComponent<Rigidbody2D>().isKinematic = true;
         rocketAttack = MakeAttack<RocketAttack>("RocketAttack", PlayerAttackLayer, (new ProjectileVelocity(), 8), (new AttackDamage(), 20));
         rocketAttack.shadow = Shadow(rocketAttack.gameObject);
         shotgunAttack1 = MakeAttack<ShotgunAttack1>("ShotgunAttack1", PlayerAttackLayer, (new ProjectileVelocity(), 10), (new AttackDamage(), 7));
@@ -198,10 +199,6 @@ public class Prefabs
     private static PlayerInteraction Interaction(GameObject target, params UnityAction[] actions)
     {
         var interaction = target.AddComponent<PlayerInteraction>();
-        if (interaction.OnInteract == null)
-        {
-            Set(interaction, "onInteract", new UnityEvent());
-        }
         foreach (var action in actions)
         {
             interaction.OnInteract.AddListener(action);

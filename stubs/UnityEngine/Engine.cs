@@ -67,12 +67,12 @@ namespace UnityEngine
             return prefab;
         }
 
+        /// <summary>Destroys the scene as a scene load does and forgets every registration, the input and the time.</summary>
         public static void Reset()
         {
-            foreach (var gameObject in SceneObjects)
+            foreach (var root in SceneObjects.Where(o => o.transform.parent is null).ToList())
             {
-                gameObject.Destroyed = true;
-                gameObject.Components.ForEach(component => component.Destroyed = true);
+                DestroyNow(root);
             }
             SceneObjects.Clear();
             Behaviours.Clear();
