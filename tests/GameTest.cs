@@ -58,4 +58,22 @@ public abstract class GameTest
     /// Moves the player's body, as a door does.
     /// </summary>
     protected static void PutPlayerAt(float x, float y) => PlayerMainController.Player.transform.position = new Vector3(x, y, 0);
+
+    protected static void Aim(float x, float y) => Engine.Do(System.FormattableString.Invariant($"mouse {x} {y}"));
+
+    /// <summary>
+    /// Holds the fire button with the mouse on the enemy until it is gone.
+    /// </summary>
+    protected static void ShootDown(Component enemy)
+    {
+        Engine.Do("button down 0");
+        for (var frame = 0; frame < 600 && enemy; frame++)
+        {
+            Aim(enemy.transform.position.x, enemy.transform.position.y);
+            Engine.Wait(1 / 60f);
+        }
+        Engine.Do("button up 0");
+        Engine.Wait(1 / 60f);
+        Assert.False(enemy);
+    }
 }

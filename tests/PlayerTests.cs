@@ -1,15 +1,12 @@
-using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// Shared moves of a player in the tutorial room: aiming, picking up items and shooting enemies down.
+/// Shared moves of a player in the tutorial room: dropping and picking up items.
 /// </summary>
 public abstract class PlayerActionTest : GameTest
 {
-    protected static void Aim(float x, float y) => Engine.Do(string.Format(CultureInfo.InvariantCulture, "mouse {0} {1}", x, y));
-
     protected static GameObject DropItem(string itemName, float x, float y) =>
         Object.Instantiate(Prefabs.droppables.items.First(item => item.name == itemName), new Vector3(x, y, 0), Quaternion.identity);
 
@@ -23,19 +20,6 @@ public abstract class PlayerActionTest : GameTest
         Engine.Wait(0.1f);
         Engine.Do("key press E");
         Engine.Wait(0.1f);
-    }
-
-    protected static void ShootDown(Component enemy)
-    {
-        Engine.Do("button down 0");
-        for (var i = 0; i < 60 && enemy != null; i++)
-        {
-            Aim(enemy.transform.position.x, enemy.transform.position.y);
-            Engine.Wait(0.05f);
-        }
-        Engine.Do("button up 0");
-        Engine.Wait(0.05f);
-        Assert.True(enemy == null, "the enemy survived");
     }
 }
 
