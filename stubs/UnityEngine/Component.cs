@@ -25,8 +25,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => _gameObject.GetComponent<T>();
-        public Component GetComponent(Type type) => _gameObject.GetComponent(type);
-        public T[] GetComponents<T>() => _gameObject.GetComponents<T>();
         public bool TryGetComponent<T>(out T component) => _gameObject.TryGetComponent(out component);
         public T GetComponentInParent<T>() => _gameObject.GetComponentInParent<T>();
         public bool CompareTag(string otherTag) => _gameObject.CompareTag(otherTag);
@@ -50,8 +48,6 @@ namespace UnityEngine
                 Engine.Sync(this);
             }
         }
-
-        public bool isActiveAndEnabled => _enabled && gameObject.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
@@ -84,11 +80,7 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public int childCount => Children.Count;
-        public Transform GetChild(int index) => Children[index];
         public IEnumerator GetEnumerator() => Children.ToArray().GetEnumerator();
-
-        public Transform Find(string childName) => Children.Find(child => child.gameObject.name == childName);
 
         public Vector3 localPosition
         {

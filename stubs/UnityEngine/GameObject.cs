@@ -87,8 +87,6 @@ namespace UnityEngine
 
         public T GetComponent<T>() => Components.OfType<T>().FirstOrDefault();
 
-        public Component GetComponent(Type type) => Components.FirstOrDefault(type.IsInstanceOfType);
-
         public T[] GetComponents<T>() => Components.OfType<T>().ToArray();
 
         public bool TryGetComponent<T>(out T component)
@@ -111,8 +109,5 @@ namespace UnityEngine
         }
 
         public bool CompareTag(string otherTag) => tag == otherTag;
-
-        public static GameObject Find(string name) =>
-            Engine.SceneObjects.FirstOrDefault(gameObject => gameObject.activeInHierarchy && gameObject.name == name);
     }
 }

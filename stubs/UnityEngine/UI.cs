@@ -33,9 +33,7 @@ namespace UnityEngine
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
         {
-            var size = new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0);
-            var centre = new Vector3((0.5f - pivot.x) * size.x, (0.5f - pivot.y) * size.y, 0);
-            return new Sprite { bounds = new Bounds(centre, size) };
+            return new Sprite { bounds = new Bounds(new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0)) };
         }
     }
 }
@@ -53,8 +51,6 @@ namespace UnityEngine.Events
 
         public void AddListener(UnityAction call) => _calls.Add(call);
 
-        public void RemoveListener(UnityAction call) => _calls.Remove(call);
-
         public void Invoke()
         {
             foreach (var call in _calls.ToArray())
@@ -70,8 +66,6 @@ namespace UnityEngine.Events
         private List<UnityAction<T0>> _calls = new List<UnityAction<T0>>();
 
         public void AddListener(UnityAction<T0> call) => _calls.Add(call);
-
-        public void RemoveListener(UnityAction<T0> call) => _calls.Remove(call);
 
         public void Invoke(T0 arg0)
         {
