@@ -17,19 +17,7 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T original, Transform parent, Vector3? position, Quaternion? rotation) where T : Object
         {
-            if (original is null)
-            {
-                throw new ArgumentException("The Object you want to instantiate is null.");
-            }
-            var sourceObject = original is Component component ? component.gameObject : original as GameObject;
-            if (sourceObject is null)
-            {
-                var copy = (Object)Activator.CreateInstance(original.GetType(), true);
-                CopySerializedFields(original, copy, new Dictionary<Object, Object>());
-                copy.name = original.name + "(Clone)";
-                return (T)copy;
-            }
-
+            var sourceObject = original is Component component ? component.gameObject : (GameObject)(Object)original;
             var map = new Dictionary<Object, Object>();
             var root = CopyHierarchy(sourceObject, map);
             root.name = sourceObject.name + "(Clone)";

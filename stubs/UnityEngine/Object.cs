@@ -72,16 +72,8 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             var found = new List<T>();
-            foreach (var gameObject in Engine.SceneObjects.ToArray())
+            foreach (var gameObject in Engine.SceneObjects.Where(o => o.activeInHierarchy))
             {
-                if (!gameObject.activeInHierarchy)
-                {
-                    continue;
-                }
-                if (gameObject is T asT)
-                {
-                    found.Add(asT);
-                }
                 found.AddRange(gameObject.Components.OfType<T>());
             }
             return found.ToArray();
