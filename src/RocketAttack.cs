@@ -37,9 +37,8 @@ public class RocketAttack : Attack, IAcceleration
         if (_increaseInPercent < 1.4f)
         {
             _increaseInPercent += _increaseInPercent * AccelerationRate * Time.deltaTime;
-            // Velocity is multiplied by the whole factor each step, not by its increase, so speed
-            // compounds faster than the factor.
-            _basicAttackRigidBody2D.velocity *= _increaseInPercent;
+            // Velocity grows by the same ratio as the factor, so speed stays factor times projectile velocity.
+            _basicAttackRigidBody2D.velocity *= 1 + AccelerationRate * Time.deltaTime;
         }
         // Shadow keeps its initial offset in world space and does not rotate with the rocket.
         var shadowPosition = transform.position + _initialLocalPosition;

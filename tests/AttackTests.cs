@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -102,7 +103,16 @@ public class AttackTests : PlayerActionTest
         Aim(3, 1);
         Fire(0.05f);
         var rocket = All<RocketAttack>().Single().GetComponent<Rigidbody2D>();
-        Engine.Wait(0.5f);
-        Assert.True(rocket.velocity.x > 8 && Math.Abs(rocket.velocity.y) < 0.01f, $"rocket at {rocket.velocity}");
+        // Speed is factor times ProjectileVelocity 8: from 0.75 up to the first factor past 1.4, never falling.
+        var speeds = new List<float>();
+        for (var frame = 0; frame < 36; frame++)
+        {
+            speeds.Add(rocket.velocity.magnitude);
+            Engine.Wait(1 / 60f);
+        }
+        Assert.True(speeds.Zip(speeds.Skip(1)).All(pair => pair.Second >= pair.First), string.Join(" ", speeds));
+        Assert.InRange(speeds[0], 6f, 6.5f);
+        Assert.InRange(speeds[^1], 11.2f, 11.5f);
+        Assert.True(rocket.velocity.x > 0 && Math.Abs(rocket.velocity.y) < 0.01f, $"rocket at {rocket.velocity}");
     }
 }
