@@ -247,7 +247,7 @@ public class Prefabs
         {
             MakeEnemySet("AdaptationWave1", meleeEnemy, meleeEnemy),
             MakeEnemySet("AdaptationWave2", rangedEnemy, dashingEnemy),
-            MakeEnemySet("AdaptationWave3", meleeEnemy, patrollingEnemy, rangedEnemy)
+            MakeEnemySet("AdaptationWave3", meleeEnemy, dashingEnemy, rangedEnemy)
         };
     }
 

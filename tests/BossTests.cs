@@ -12,7 +12,7 @@ public class BossTests : GameTest
     /// </summary>
     private T Enter<T>(RoomTypes type, float dx = 0f) where T : BasicBehavior
     {
-        StartGame(6, 2);
+        StartGame(6);
         _room = All<RoomObject>().Single(room => room.GetProperty().GetRoomType() == type);
         PutPlayerAt(_room.transform.position.x + dx, _room.transform.position.y);
         for (var frame = 0; frame < 5 && All<T>().Length == 0; frame++)
