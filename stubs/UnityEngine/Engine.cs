@@ -219,12 +219,12 @@ namespace UnityEngine
             ResumeCoroutines();
             SendToRunning("LateUpdate");
 
+            EndOfFrame();
             if (UnscaledTime >= _nextScreen - Epsilon)
             {
                 _nextScreen += 1;
                 Output.Write(RenderScreen());
             }
-            EndOfFrame();
             Input.EndFrame();
         }
 
@@ -272,10 +272,6 @@ namespace UnityEngine
                 var target = PendingDestroys[0];
                 PendingDestroys.RemoveAt(0);
                 DestroyNow(target);
-            }
-            if (_pendingScene != null)
-            {
-                LoadPendingScene();
             }
         }
 
