@@ -110,7 +110,10 @@ namespace UnityEngine
                 var seconds = double.Parse(split < 0 ? line : line.Substring(0, split), CultureInfo.InvariantCulture);
                 ScriptEvents.Add((start + seconds, split < 0 ? "" : line.Substring(split + 1).Trim()));
             }
-            ScriptEvents.Sort((a, b) => a.time.CompareTo(b.time));
+            // A stable sort: events of the same time run in the script's order.
+            var ordered = ScriptEvents.OrderBy(e => e.time).ToList();
+            ScriptEvents.Clear();
+            ScriptEvents.AddRange(ordered);
             var end = (ScriptEvents.Count > 0 ? ScriptEvents[^1].time : start) + 1;
             while (!QuitRequested && (ScriptEvents.Count > 0 || UnscaledTime < end - Epsilon))
             {
