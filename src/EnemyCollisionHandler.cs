@@ -87,23 +87,16 @@ public class EnemyCollisionHandler : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Health is checked before the ability damage is applied, so a hit that brings health to zero
-    /// kills the enemy only on the next ability contact.
-    /// </summary>
     private void HandleAbilityCollision(Collider2D collision)
     {
+        enemyStats.AddSpecificModifierToStat(
+            new Modifier(new Health(), -collision.gameObject.GetComponent<EntityStats>()
+                .GetSpecificModifiedStat(new AbilityDamage()).GetModifiedStatValue()));
         if (enemyStats.GetSpecificModifiedStat(new Health()).GetModifiedStatValue() <= 0 && !_alreadyDead)
         {
             behavior.DecrementRoomCount();
             ActionToCommandPrompt();
             _alreadyDead = true;
-        }
-        else
-        {
-            enemyStats.AddSpecificModifierToStat(
-                new Modifier(new Health(), -collision.gameObject.GetComponent<EntityStats>()
-                    .GetSpecificModifiedStat(new AbilityDamage()).GetModifiedStatValue()));
         }
     }
 

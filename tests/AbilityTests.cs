@@ -82,6 +82,27 @@ public class AbilityTests : PlayerActionTest
     }
 
     [Fact]
+    public void EnemyDiesOnTheRingContactThatTakesItsHealthToZero()
+    {
+        StartGame();
+        PickUp("FireWallAbilityItem");
+        var melee = All<MeeleBehavior>().Single();
+        var health = melee.GetComponent<EntityStats>();
+
+        Use("Alpha1", 0f);
+        for (var frame = 0; frame < 180 && melee; frame++)
+        {
+            Engine.Wait(1 / 60f);
+            Assert.True(!melee || StatOf(health, new Health()) > 0, "an enemy at zero health is still alive");
+        }
+
+        Assert.False(melee);
+        Assert.Equal(1, Tutorial.GetEnemyCount());
+        Assert.Equal("100", Text("Score"));
+        Assert.Contains("Fixed Bug!", Engine.RenderScreen());
+    }
+
+    [Fact]
     public void AbilityKeysDoNothingUntilTheirItemIsCollected()
     {
         StartGame();

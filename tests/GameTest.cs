@@ -47,6 +47,8 @@ public abstract class GameTest
         Engine.Wait(0.2f);
     }
 
+    protected static RoomObject Tutorial => All<RoomObject>().Single(room => room.transform.position == Vector3.zero);
+
     protected static int StatOf(EntityStats stats, IStatType type) => stats.GetSpecificModifiedStat(type).GetModifiedStatValue();
 
     protected static T[] All<T>() where T : Object => Object.FindObjectsOfType<T>();

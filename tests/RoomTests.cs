@@ -8,8 +8,6 @@ public class RoomTests : GameTest
 
     private static int PlayerHealth => StatOf(Player.entityStats, new Health());
 
-    private static RoomObject Tutorial => All<RoomObject>().Single(room => room.transform.position == Vector3.zero);
-
     private static void ShootDownAll()
     {
         foreach (var enemy in All<BasicBehavior>())
