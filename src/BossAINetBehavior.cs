@@ -22,6 +22,8 @@ public class BossAINetBehavior : BasicBehavior, IEnemy
 
     private bool _stage = true;
 
+    private bool _hasPassedHalfHealth;
+
     private bool _isAttacking;
 
     private bool _hasReturnToItsOriginalPosition;
@@ -43,10 +45,10 @@ public class BossAINetBehavior : BasicBehavior, IEnemy
         _direction = CheckForTargetPosition();
 
         // _stage flips at each phase so every branch fires once, in order: true→false at 75%,
-        // false→true at 50%, true→false at 25%. If health drops past 50% in one step, the 75%
-        // branch is skipped and the next two run in order.
+        // false→true at 50%, true→false at 25%. If health drops past several limits in one step,
+        // the skipped branches run one a step, in order, so the attack still starts.
         if (entityStats.GetSpecificModifiedStat(new Health()).value <= (_health * 0.75f) &&
-            _stage && entityStats.GetSpecificModifiedStat(new Health()).value > _health / 2)
+            _stage && !_hasPassedHalfHealth)
         {
             StartStandardAttack();
             List<Modifier> modifierList = new List<Modifier>
@@ -58,9 +60,10 @@ public class BossAINetBehavior : BasicBehavior, IEnemy
             _stage = false;
         }
         else if (entityStats.GetSpecificModifiedStat(new Health()).value <= _health / 2 && !_stage && 
-                 entityStats.GetSpecificModifiedStat(new Health()).value > _health / 4)
+                 !_hasPassedHalfHealth)
         {
             _stage = true;
+            _hasPassedHalfHealth = true;
             // Sets the absolute speed to 2 through the gap modifier; it is not an added amount.
             SetMovementSpeedOfTheBoss(2);
             List<Modifier> modifierList = new List<Modifier>

@@ -64,7 +64,11 @@ public class BossAInetAttackSpawner : AttackSpawner
                                                     .GetModifiedStatValue());
             }
 
-            StandardAttack();
+            // A stop during the wait ends the loop without another shot.
+            if (_holdingAttackButton)
+            {
+                StandardAttack();
+            }
         }
 
         _standardAttackRoutine = null;

@@ -28,7 +28,7 @@ public class BossAdaptationAttackSpawner : AttackSpawner
     {
         _holdingAttackButton = true;
         // Starts the loop only if none is running; a stop clears the flag and the loop ends after
-        // its current wait.
+        // its current wait, without firing.
         _standardAttackRoutine ??= StartCoroutine(ContinuousAttack());
     }
 
@@ -55,7 +55,11 @@ public class BossAdaptationAttackSpawner : AttackSpawner
                                                     .GetModifiedStatValue());
             }
 
-            StandardAttack();
+            // A stop during the wait ends the loop without another shot.
+            if (_holdingAttackButton)
+            {
+                StandardAttack();
+            }
         }
 
         _standardAttackRoutine = null;

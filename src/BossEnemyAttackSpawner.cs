@@ -58,7 +58,11 @@ public class BossEnemyAttackSpawner : AttackSpawner
                                                     .GetModifiedStatValue());
             }
 
-            StandardAttack();
+            // A stop during the wait ends the loop without another volley.
+            if (_holdingAttackButton)
+            {
+                StandardAttack();
+            }
         }
 
         _standardAttackRoutine = null;

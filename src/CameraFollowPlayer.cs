@@ -21,6 +21,11 @@ public class CameraFollowPlayer : MonoBehaviour
         CameraMovementEventHandler.OnPlayerRoomChange += MoveToRoom;
     }
 
+    private void OnDestroy()
+    {
+        CameraMovementEventHandler.OnPlayerRoomChange -= MoveToRoom;
+    }
+
     private void LateUpdate()
     {
     }
@@ -32,7 +37,7 @@ public class CameraFollowPlayer : MonoBehaviour
         {
             var targetPosition = player.transform.position + (Vector3)offset;
             var smoothedTargetPosition = Vector2.Lerp(transform.position, targetPosition, smoothing * Time.deltaTime);
-            transform.position = smoothedTargetPosition;
+            transform.position = new Vector3(smoothedTargetPosition.x, smoothedTargetPosition.y, transform.position.z);
         }
     }
 
@@ -49,7 +54,7 @@ public class CameraFollowPlayer : MonoBehaviour
                || Math.Abs(updatedCameraPosition.y - transform.position.y) > ERROR && _lastTarget == updatedCameraPosition)
         {
             var smoothedTargetPosition = Vector2.Lerp(transform.position, updatedCameraPosition, smoothing * Time.deltaTime);
-            transform.position = smoothedTargetPosition;
+            transform.position = new Vector3(smoothedTargetPosition.x, smoothedTargetPosition.y, transform.position.z);
             if (_lastTarget != updatedCameraPosition)
             {
                 yield break;

@@ -147,23 +147,24 @@ public class EnemyCollisionHandler : MonoBehaviour
         var randomDropProbability = UnityEngine.Random.Range(0f, TotalDropProbability);
 
         // The roll is between 0 and 1 and is never above the total, so every branch condition
-        // reduces to the dropped flags: fire wall first, then rage, then bomb, then a random pool
-        // item.
-        if (randomDropProbability <= TotalDropProbability && !_gameController.fireAbilityWasDropped)
+        // reduces to the dropped flags and the pool: fire wall first, then rage, then bomb, each
+        // while it is in this enemy's pool, then a random pool item.
+        if (randomDropProbability <= TotalDropProbability && !_gameController.fireAbilityWasDropped &&
+            _possibleDroppableItems.Exists(item => item.gameObject.name == "FireWallAbilityItem"))
         {
-            // Find returns null if the named item is not in this enemy's pool, so these branches
-            // need the item present.
             Instantiate(_possibleDroppableItems.Find(item => item.gameObject.name == "FireWallAbilityItem").gameObject,
                 transform.position, Quaternion.identity);
             _gameController.fireAbilityWasDropped = true;
         }
-        else if (randomDropProbability <= TotalDropProbability && !_gameController.rageAbilityWasDropped)
+        else if (randomDropProbability <= TotalDropProbability && !_gameController.rageAbilityWasDropped &&
+                 _possibleDroppableItems.Exists(item => item.gameObject.name == "RageAbilityItem"))
         {
             Instantiate(_possibleDroppableItems.Find(item => item.gameObject.name == "RageAbilityItem").gameObject,
                 transform.position, Quaternion.identity);
             _gameController.rageAbilityWasDropped = true;
         }
-        else if (randomDropProbability <= TotalDropProbability && !_gameController.bombAbilityWasDropped)
+        else if (randomDropProbability <= TotalDropProbability && !_gameController.bombAbilityWasDropped &&
+                 _possibleDroppableItems.Exists(item => item.gameObject.name == "BombAbilityItem"))
         {
             Instantiate(_possibleDroppableItems.Find(item => item.gameObject.name == "BombAbilityItem").gameObject,
                 transform.position, Quaternion.identity);

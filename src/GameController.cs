@@ -46,6 +46,11 @@ public class GameController : MonoBehaviour
         IncreaseScoreEvent.OnEnemyKill += IncreaseScore;
     }
 
+    private void OnDestroy()
+    {
+        IncreaseScoreEvent.OnEnemyKill -= IncreaseScore;
+    }
+
     private void Update()
     {
         // Built in the first Update rather than Start, so LayoutController and RoomsController

@@ -47,8 +47,8 @@ public class PatrolingEnemyAttackSpawner : AttackSpawner
 
     IEnumerator ContinuousAttack()
     {
-        // The flag is checked only after each wait, so a stop request takes effect after the
-        // current delay and one more volley may still fire.
+        // The flag is checked again after each wait, so a stop request takes effect after the
+        // current delay and no further volley fires.
         while (_holdingAttackButton)
         {
             // The first volley after spawn waits zero seconds; later volleys wait the reciprocal
@@ -63,7 +63,10 @@ public class PatrolingEnemyAttackSpawner : AttackSpawner
             {
                 yield return new WaitForSeconds(1f/_attackStats.GetSpecificModifiedStat(new AttackSpeed()).GetModifiedStatValue());
             }
-            StandardAttack();
+            if (_holdingAttackButton)
+            {
+                StandardAttack();
+            }
         }
 
         // Clearing the handle lets the next start call launch a fresh coroutine.

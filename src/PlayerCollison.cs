@@ -112,7 +112,7 @@ public class PlayerCollison : MonoBehaviour
 
     /// <summary>
     /// Each contact starts a new coroutine, and all the running coroutines share one flag, so an
-    /// exit event from any enemy stops all of them.
+    /// exit event from any enemy stops all of them at once.
     /// </summary>
     private void HandleAttackFromMeleeEnemy(Collision2D collision)
     {
@@ -123,6 +123,7 @@ public class PlayerCollison : MonoBehaviour
     private void HandleStopMeleeEnemyAttack(Collision2D collision)
     {
         _isAttacking = false;
+        StopAllCoroutines();
     }
     
     private void HandleAttackFromDashingEnemy(Collision2D collision)
@@ -134,6 +135,7 @@ public class PlayerCollison : MonoBehaviour
     private void HandleStopMeleeDashingAttack(Collision2D collision)
     {
         _isAttacking = false;
+        StopAllCoroutines();
     }
     
     private void HandleAttackFromAiNetEnemy(Collision2D collision)
@@ -145,6 +147,7 @@ public class PlayerCollison : MonoBehaviour
     private void HandleStopAiNetEnemyAttack(Collision2D collision)
     {
         _isAttacking = false;
+        StopAllCoroutines();
     }
 
     /// <summary>
@@ -233,7 +236,7 @@ public class PlayerCollison : MonoBehaviour
 
     /// <summary>
     /// Deals damage once per second while contact lasts; the loop stops when the enemy is destroyed
-    /// or any exit event clears the flag.
+    /// or any exit event stops it.
     /// </summary>
     IEnumerator MeleeAttack(GameObject enemy)
     {

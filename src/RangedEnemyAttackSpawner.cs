@@ -46,8 +46,7 @@ public class RangedEnemyAttackSpawner : AttackSpawner
 
     IEnumerator ContinuousAttack()
     {
-        // Stopping takes effect only after the current wait, so one more shot can follow a stop
-        // call.
+        // Stopping takes effect after the current wait, and no shot follows a stop call.
         while (_holdingAttackButton)
         {
             if (_firstAttack)
@@ -61,7 +60,10 @@ public class RangedEnemyAttackSpawner : AttackSpawner
                 // shots.
                 yield return new WaitForSeconds(1f/_attackStats.GetSpecificModifiedStat(new AttackSpeed()).GetModifiedStatValue());
             }
-            StandardAttack();
+            if (_holdingAttackButton)
+            {
+                StandardAttack();
+            }
         }
 
         _standardAttackRoutine = null;

@@ -7,8 +7,11 @@ public class SettingsPanel : MonoBehaviour
 
     public void ValueChange()
     {
-        // int.Parse throws on empty or non-numeric text, leaving the value unchanged.
-        MainMenu.AmountOfAdditionalRooms = int.Parse(inputField.text);
+        // Empty or non-numeric text leaves the value unchanged.
+        if (int.TryParse(inputField.text, out var amountOfAdditionalRooms))
+        {
+            MainMenu.AmountOfAdditionalRooms = amountOfAdditionalRooms;
+        }
         print(MainMenu.AmountOfAdditionalRooms);
     }
 

@@ -44,18 +44,18 @@ public class StandardAbilitySpawner : AbilitySpawner
     {
         if (abilitySlotOne)
         {
-            // Any slot can hold firewall, rage mode or bomb, but each kind always uses its own
-            // fixed static instance.
+            // Any slot can hold firewall, rage mode or bomb; each kind always uses its own fixed
+            // static instance, spawned from the slot that first uses it.
             switch (abilitySlotOne)
             {
                 case IFirewall:
-                    UseIFirewallAbility();
+                    UseIFirewallAbility(abilitySlotOne);
                     break;
                 case IRageMode:
-                    UseIRageModeAbility();
+                    UseIRageModeAbility(abilitySlotOne);
                     break;
                 case IBomb:
-                    UseIBombAbility();
+                    UseIBombAbility(abilitySlotOne);
                     break;
                 default:
                     Debug.LogError(string.Format("Tried to use the ability: {0}, but no appropriate behavior was found", abilitySlotOne));
@@ -71,13 +71,13 @@ public class StandardAbilitySpawner : AbilitySpawner
             switch (abilitySlotTwo)
             {
                 case IFirewall:
-                    UseIFirewallAbility();
+                    UseIFirewallAbility(abilitySlotTwo);
                     break;
                 case IRageMode:
-                    UseIRageModeAbility();
+                    UseIRageModeAbility(abilitySlotTwo);
                     break;
                 case IBomb:
-                    UseIBombAbility();
+                    UseIBombAbility(abilitySlotTwo);
                     break;
                 default:
                     Debug.LogError(string.Format("Tried to use the ability: {0}, but no appropriate behavior was found", abilitySlotTwo));
@@ -93,13 +93,13 @@ public class StandardAbilitySpawner : AbilitySpawner
             switch (abilitySlotThree)
             {
                 case IFirewall:
-                    UseIFirewallAbility();
+                    UseIFirewallAbility(abilitySlotThree);
                     break;
                 case IRageMode:
-                    UseIRageModeAbility();
+                    UseIRageModeAbility(abilitySlotThree);
                     break;
                 case IBomb:
-                    UseIBombAbility();
+                    UseIBombAbility(abilitySlotThree);
                     break;
                 default:
                     Debug.LogError(string.Format("Tried to use the ability: {0}, but no appropriate behavior was found", abilitySlotThree));
@@ -114,18 +114,21 @@ public class StandardAbilitySpawner : AbilitySpawner
     /// </summary>
     public override void ChangeAbility(Ability ability)
     {
-        // Changing a slot does not clear the already spawned instance, so the old one is still
-        // used until reset.
+        // Changing a slot clears the kind's spawned instance, so the new ability is spawned on its
+        // next use.
         switch (ability)
         {
             case IFirewall:
                 abilitySlotOne = ability;
+                SingletonAbilitySlotOne = null;
                 break;
             case IRageMode:
                 abilitySlotTwo = ability;
+                SingletonAbilitySlotTwo = null;
                 break;
             case IBomb:
                 abilitySlotThree = ability;
+                SingletonAbilitySlotThree = null;
                 break;
             default:
                 Debug.LogError(string.Format("Tried to use the ability: {0}, but no appropriate behavior was found", ability));
@@ -144,29 +147,29 @@ public class StandardAbilitySpawner : AbilitySpawner
         SingletonDashAbility.HandleAbility();
     }
 
-    private void UseIFirewallAbility()
+    private void UseIFirewallAbility(Ability ability)
     {
         if (SingletonAbilitySlotOne is null)
         {
-            SingletonAbilitySlotOne = Instantiate(abilitySlotOne, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
+            SingletonAbilitySlotOne = Instantiate(ability, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
         }
         SingletonAbilitySlotOne.HandleAbility();
     }
 
-    private void UseIRageModeAbility()
+    private void UseIRageModeAbility(Ability ability)
     {
         if (SingletonAbilitySlotTwo is null)
         {
-            SingletonAbilitySlotTwo = Instantiate(abilitySlotTwo, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
+            SingletonAbilitySlotTwo = Instantiate(ability, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
         }
         SingletonAbilitySlotTwo.HandleAbility();
     }
 
-    private void UseIBombAbility()
+    private void UseIBombAbility(Ability ability)
     {
         if (SingletonAbilitySlotThree is null)
         {
-            SingletonAbilitySlotThree = Instantiate(abilitySlotThree, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
+            SingletonAbilitySlotThree = Instantiate(ability, transform.position, Quaternion.identity, PlayerMainController.Player.transform);
         }
         SingletonAbilitySlotThree.HandleAbility();
     }

@@ -26,6 +26,11 @@ public class StatsDisplayUI : MonoBehaviour
         attackSpeedText.text = _playerStats.GetSpecificModifiedStat(new AttackSpeed()).GetModifiedStatValue() + " ";
         projectileVelocityText.text = _playerStats.GetSpecificModifiedStat(new ProjectileVelocity()).GetModifiedStatValue() + " ";
     }
+
+    private void OnDestroy()
+    {
+        StatsDisplayUpdateEventHandler.OnPlayerCollectItem -= UpdateStatsDisplay;
+    }
     
     private void UpdateStatsDisplay()
     {

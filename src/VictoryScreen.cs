@@ -10,6 +10,12 @@ public class VictoryScreen : MonoBehaviour
     {
         TriggerVictorScreen.OnLastEnemyDeath += OpenVictoryScreen;
     }
+
+    void OnDestroy()
+    {
+        TriggerVictorScreen.OnLastEnemyDeath -= OpenVictoryScreen;
+    }
+
     public void CloseVictoryScreen()
     {
         // PauseMenuLocked is static and would otherwise stay set into the next scene.

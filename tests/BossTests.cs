@@ -80,8 +80,14 @@ public class BossTests : GameTest
         }
     }
 
-    [Fact]
-    public void AINetBossStaysStillUntilThreeQuartersAndSpeedsUpAtHalfAndAQuarter()
+    /// <summary>
+    /// Health is set to each share of the full health in turn; a share may skip a limit, as one heavy hit does.
+    /// </summary>
+    [Theory]
+    [InlineData(0.74f, 0.49f, 0.24f)]
+    [InlineData(0.49f, 0.24f)]
+    [InlineData(0.74f, 0.24f)]
+    public void AINetBossStaysStillUntilThreeQuartersAndSpeedsUpAtHalfAndAQuarter(params float[] shares)
     {
         var boss = Enter<BossAINetBehavior>(RoomTypes.AINetBossRoom, -5.5f);
         var full = StatOf(boss.entityStats, new Health());
@@ -89,9 +95,9 @@ public class BossTests : GameTest
         Assert.Empty(BossShots(1f));
         Assert.Equal(start, Position(boss));
 
-        var stages = new[] { (0.74f, 0f, 9f), (0.49f, 2f, 10f), (0.24f, 4f, 12f) };
-        foreach (var (share, speed, shotSpeed) in stages)
+        foreach (var share in shares)
         {
+            var (speed, shotSpeed) = share < 0.25f ? (4f, 12f) : share < 0.5f ? (2f, 10f) : (0f, 9f);
             boss.entityStats.AddSpecificModifierToStat(new Modifier(new Health(), (int)(full * share) - StatOf(boss.entityStats, new Health())));
             Engine.Wait(0.05f);
             var before = Position(boss);

@@ -40,6 +40,13 @@ public class EnemyTests : GameTest
         Engine.Wait(0.3f);
         Assert.Equal(80, PlayerHealth);
         Assert.InRange(DistanceToPlayer(melee), 0.5f, 0.65f);
+
+        // Stepping back ends the contact; the enemy catches up within the second and hits once on touching again.
+        PutPlayerAt(PlayerMainController.Player.transform.position.x + 1f, 0f);
+        Engine.Wait(0.6f);
+        Assert.Equal(70, PlayerHealth);
+        Engine.Wait(0.5f);
+        Assert.Equal(70, PlayerHealth);
     }
 
     [Fact]

@@ -17,14 +17,13 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void EmptyFieldIsLoggedAndLeavesTheCountUnchanged()
+    public void EmptyFieldLeavesTheCountUnchanged()
     {
         StartMenu();
         Engine.Do("type RoomsInput 5");
         Engine.Do("type RoomsInput");
 
         Assert.Equal(5, MainMenu.AmountOfAdditionalRooms);
-        Assert.Contains("FormatException", Log.ToString());
     }
 
     [Fact]

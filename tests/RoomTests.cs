@@ -80,6 +80,7 @@ public class RoomTests : GameTest
         Assert.InRange(camera.position.x, 1f, Prefabs.RoomWidth - 1f);
         Engine.Wait(2f);
         Assert.True(Vector2.Distance(new Vector2(Prefabs.RoomWidth, 0f), camera.position) < 0.02f);
+        Assert.Equal(-10f, camera.position.z);
     }
 
     [Fact]
