@@ -22,18 +22,18 @@ public class DataBase : ScriptableObject
     {
         List<GameObject> filteredList = new List<GameObject>();
 
-        foreach (GameObject g in prefabs)
+        foreach (GameObject prefab in prefabs)
         {
-            Component[] components = g.GetComponents<Component>();
+            Component[] components = prefab.GetComponents<Component>();
             foreach (Component component in components)
             {
                 if (component.GetType() == type)
                 {
-                    filteredList.Add(g);
+                    filteredList.Add(prefab);
                 }
                 if (ImplementsInterface(component, type))
                 {
-                    filteredList.Add(g);
+                    filteredList.Add(prefab);
                 }
             }
         }

@@ -106,35 +106,35 @@ public class EnemyCollisionHandler : MonoBehaviour
     /// </summary>
     private void CreatDropItemList()
     {
-        foreach (var variable in behavior.droppableItems.items)
+        foreach (var droppableItem in behavior.droppableItems.items)
         {
-            if (variable.gameObject.name == "FireWallAbilityItem" && !_gameController.fireAbilityWasDropped)
+            if (droppableItem.gameObject.name == "FireWallAbilityItem" && !_gameController.fireAbilityWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "BombAbilityItem" && !_gameController.bombAbilityWasDropped)
+            else if (droppableItem.gameObject.name == "BombAbilityItem" && !_gameController.bombAbilityWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "SinAttacksItem" && !_gameController.circleAttackWasDropped)
+            else if (droppableItem.gameObject.name == "SinAttacksItem" && !_gameController.circleAttackWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "RageAbilityItem" && !_gameController.rageAbilityWasDropped)
+            else if (droppableItem.gameObject.name == "RageAbilityItem" && !_gameController.rageAbilityWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "RocketAttacksItem" && !_gameController.rocketAttackWasDropped)
+            else if (droppableItem.gameObject.name == "RocketAttacksItem" && !_gameController.rocketAttackWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "ShotgunAttacksItem 1" && !_gameController.shotgunAttackWasDropped)
+            else if (droppableItem.gameObject.name == "ShotgunAttacksItem 1" && !_gameController.shotgunAttackWasDropped)
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
-            else if (variable.gameObject.name == "PrototypeItem")
+            else if (droppableItem.gameObject.name == "PrototypeItem")
             {
-                _possibleDroppableItems.Add(variable);
+                _possibleDroppableItems.Add(droppableItem);
             }
         }
     }

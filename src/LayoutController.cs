@@ -96,10 +96,9 @@ public class LayoutController : MonoBehaviour
     private void PrintRelativeLayout()
     {
         var index = 1;
-        foreach (var vector2 in _relativeRoomLayout)
+        foreach (var roomPosition in _relativeRoomLayout)
         {
-            var tmp = vector2;
-            print("Room " + index + ":(" + tmp.x + "," + tmp.y + ") ;"  );
+            print("Room " + index + ":(" + roomPosition.x + "," + roomPosition.y + ") ;"  );
             index++; 
         }
     }

@@ -93,8 +93,8 @@ public class PatrolBehavior : BasicBehavior
         _pathToPatrol.AddCheckpointToPath(firstCheckpoint);
         var creationPoint = CreateRandomSpawnPoint();
         // Retries until a random point lies at least the minimum distance from the first
-        // checkpoint; the method returns true when points are far enough apart, despite its name.
-        while (!CheckIfPathPointsAreTooClose(firstCheckpoint.transform.position, creationPoint))
+        // checkpoint.
+        while (!CheckIfPathPointsAreFarEnoughApart(firstCheckpoint.transform.position, creationPoint))
         {
             creationPoint = CreateRandomSpawnPoint();
         }
@@ -158,7 +158,7 @@ public class PatrolBehavior : BasicBehavior
         return new Vector2(center.x + xOffset, center.y + yOffset);
     }
 
-    private bool CheckIfPathPointsAreTooClose(Vector2 point1, Vector2 point2)
+    private bool CheckIfPathPointsAreFarEnoughApart(Vector2 point1, Vector2 point2)
     {
         return Vector2.Distance(point1, point2) >= _minimumDistanceOfTheCheckpoints;
     }
