@@ -39,7 +39,7 @@ public class BasicEnemyAttack : Attack, ILinearTrajectoryAttack
     private void SetTrajectory(Vector2 direction)
     {
         _basicAttackRigidBody2D.velocity =
-            direction * (float) entityStats.GetSpecificModifiedStat(new ProjectileVelocity()).GetModifiedStatValue();
+            direction * entityStats.GetSpecificModifiedStat(new ProjectileVelocity()).GetModifiedStatValue();
     }
 
     private void OnCollisionStay2D(Collision2D other)

@@ -37,8 +37,7 @@ public class BombObject : MonoBehaviour
         transform.rotation = Quaternion.Euler(new Vector3(0, 0, spawnAngleDegrees - 90));
         entityStats = stats;
         _spawnAngleDegrees = spawnAngleDegrees;
-        var angle = _spawnAngleDegrees * Mathf.PI / 180f;
-        _angle = angle;
+        _angle = _spawnAngleDegrees * Mathf.PI / 180f;
         // Only the last MovePosition within a physics step counts, so the bomb ends 1 unit out
         // from the detonation point along its angle.
         _bombRigidBody2d.MovePosition(detonationPosition);

@@ -45,8 +45,7 @@ public class FirewallObject : MonoBehaviour
         entityStats = stats;
         _spawnAngleDegrees = spawnAngleDegrees;
         // Degrees to radians, e.g. 90 becomes about 1.571.
-        var spawnAngleDegreesInRadians = _spawnAngleDegrees * Mathf.PI / 180;
-        _angle = spawnAngleDegreesInRadians;
+        _angle = _spawnAngleDegrees * Mathf.PI / 180;
         _angleVelocity = 5 * entityStats.GetSpecificModifiedStat(new ProjectileVelocity()).GetModifiedStatValue() * Time.fixedDeltaTime;
     }
 }

@@ -20,8 +20,7 @@ public class LaserAttack : Attack, IContinuousLaser
         _laserRigidbody2D = gameObject.GetComponent<Rigidbody2D>();
         _playerRigidbody2D = PlayerMainController.Player.GetComponent<Rigidbody2D>();
         // Initial spin is clamped to between -1 and 1.
-        var newAngularVelocity = Mathf.Clamp(_laserRigidbody2D.angularVelocity, -1, 1);
-        _laserRigidbody2D.angularVelocity = newAngularVelocity;
+        _laserRigidbody2D.angularVelocity = Mathf.Clamp(_laserRigidbody2D.angularVelocity, -1, 1);
     }
 
     private void Update()

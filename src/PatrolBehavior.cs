@@ -40,7 +40,7 @@ public class PatrolBehavior : BasicBehavior
             CreateCheckpointsForPath();
             // The first heading is the normalized world position of checkpoint 0, not a vector
             // from the enemy towards it.
-            _direction = (Vector2)_pathToPatrol.GetPath()[0].transform.position.normalized;
+            _direction = _pathToPatrol.GetPath()[0].transform.position.normalized;
             _created = true;
         }
 

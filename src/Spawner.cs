@@ -50,27 +50,27 @@ public class Spawner : MonoBehaviour
     /// </summary>
     private void CreateRandomSpawnPoint()
     {
-        var spawnPointX = ((Vector2)transform.position).x;
-        var spawnPointY = ((Vector2)transform.position).y;
+        var spawnPointX = transform.position.x;
+        var spawnPointY = transform.position.y;
         if (_associatedRoom.GetProperty().GetRoomType() == RoomTypes.RotationBossRoom)
         {
-            spawnPointX = ((Vector2) transform.position).x - 4.4f;
-            spawnPointY = ((Vector2) transform.position).y + 2.2f;
+            spawnPointX = transform.position.x - 4.4f;
+            spawnPointY = transform.position.y + 2.2f;
         }
         else if(_associatedRoom.GetProperty().GetRoomType() == RoomTypes.AINetBossRoom)
         {
-            spawnPointX = ((Vector2) transform.position).x;
-            spawnPointY = ((Vector2) transform.position).y;
+            spawnPointX = transform.position.x;
+            spawnPointY = transform.position.y;
         }
         else if (_associatedRoom.GetProperty().GetRoomType() == RoomTypes.AdaptationBossRoom)
         {
-            spawnPointX = ((Vector2) transform.position).x - 5.0f;
-            spawnPointY = ((Vector2) transform.position).y - 2.7f;
+            spawnPointX = transform.position.x - 5.0f;
+            spawnPointY = transform.position.y - 2.7f;
         }
         else
         {
-            spawnPointX = ((Vector2) transform.position).x + Random.Range(-4.7f, 4.7f);
-            spawnPointY = ((Vector2) transform.position).y + Random.Range(-2.4f, 2.4f);
+            spawnPointX = transform.position.x + Random.Range(-4.7f, 4.7f);
+            spawnPointY = transform.position.y + Random.Range(-2.4f, 2.4f);
         }
         
         _spawnPoint = new Vector2(spawnPointX, spawnPointY);
